@@ -1,0 +1,33 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Drives the game as the start does: the scenes as it lays them out, input as a player types it.
+static class Play {
+	// A fresh device holding these prefs (key, value, ...), at the given scene.
+	public static void Open (string scene, params object[] prefs) { Open(scene, false, prefs); }
+
+	public static void Open (string scene, bool touch, params object[] prefs) {
+		PlayerPrefs.DeleteAll();
+		for (int i = 0; i < prefs.Length; i += 2) {
+			if (prefs[i + 1] is int) PlayerPrefs.SetInt((string)prefs[i], (int)prefs[i + 1]);
+			else PlayerPrefs.SetString((string)prefs[i], (string)prefs[i + 1]);
+		}
+		Scenes.Register(touch);
+		UnityPlayer.Start(scene);
+	}
+
+	public static void Do (params string[] commands) {
+		foreach (string command in commands) Assert.Null(Program.Run(command));
+	}
+
+	public static T Get<T> (string path) where T : Component {
+		return (T)GameObject.Find(path).GetComponent(typeof(T));
+	}
+
+	public static bool Shows (string text) {
+		return Program.Texts().Any(row => row.Contains(text));
+	}
+}
