@@ -130,7 +130,7 @@ public class Audio : MonoBehaviour
 			case 4: 
 				layer3.Stop();
 				layer4.Play();
-				layer5.Play();
+				layer5.Stop();
 				break;
 			case 5: 
 				layer4.Stop();
@@ -159,6 +159,8 @@ public class Audio : MonoBehaviour
 
 	public virtual void SetTimeScale (float f) 
 	{
+		foreach (AudioSource source in GetComponents(typeof(AudioSource)))
+			source.pitch = f;
 	}
 
 	public virtual void StopMusic () 
@@ -167,5 +169,8 @@ public class Audio : MonoBehaviour
 		layer2.Pause();
 		layer3.Pause();
 		layer4.Pause();
+		layer5.Pause();
+		layer6.Pause();
+		layer7.Pause();
 	}
 }

@@ -129,8 +129,7 @@ public class GameManager : MonoBehaviour {
         levelManager = GameObject.Find("Level Container").GetComponent("LevelController") as LevelController;
         if (currentSystem == system.Touch) inter.SetTouch();
         GameObject[] gameObjectArray2 = GameObject.FindGameObjectsWithTag("Tip");
-        // Random.Range with ints excludes the upper bound, so the last tagged tip is never picked.
-        tip = gameObjectArray2[Random.Range(0, gameObjectArray2.Length - 1)];
+        tip = gameObjectArray2[Random.Range(0, gameObjectArray2.Length)];
         tip.renderer.enabled = true;
     }
 
@@ -420,11 +419,11 @@ public class GameManager : MonoBehaviour {
 
     public virtual void SpawnPattern() {
         if (newPattern) {
-            // The allowed patterns form a window of up to four indices, from level-3 to level,
-            // capped at levelmax. The exclusive upper bound is level+1.
+            // The allowed patterns form a window of up to four indices, from level-3 to level. The
+            // exclusive upper bound is level+1.
             int clampNum = -3 + level;
             clampNum = Mathf.Clamp(clampNum, 0, levelmax);
-            int endRange = Mathf.Clamp(level + 1, 0, levelmax);
+            int endRange = Mathf.Clamp(level + 1, 0, levelmax + 1);
             currentPattern = Random.Range(clampNum, endRange);
             patternCount = 0;
             newPattern = false;

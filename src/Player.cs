@@ -291,6 +291,7 @@ public class Player : MonoBehaviour {
 				break;
 				
 			case state.Paused:
+				currentState = state.Paused;
 				break;
 				
 			case state.GameOver:
@@ -306,7 +307,8 @@ public class Player : MonoBehaviour {
 		break;
 		
 		case state.Paused:
-			
+			if (NewState == state.Game)
+				currentState = state.Game;
 		break;
 		
 		case state.Options:
@@ -500,9 +502,7 @@ public class Player : MonoBehaviour {
 		blueDelay += Time.deltaTime;
 		yellowDelay += Time.deltaTime;
 		
-		// Because && binds tighter than ||, the key Alpha1 skips the 0.15 s cooldown and only the
-		// RB axis is gated. The same holds for Alpha3 and LB below.
-		if (Input.GetKeyDown(KeyCode.Alpha1) || (Input.GetAxis("RB") != 0) && redDelay >= 0.15f) { //Detects if we're pressing the keyboard number 1 or the button "RB". Also checks if the power up is off cooldown.
+		if ((Input.GetKeyDown(KeyCode.Alpha1) || Input.GetAxis("RB") != 0) && redDelay >= 0.15f) { //Detects if we're pressing the keyboard number 1 or the button "RB". Also checks if the power up is off cooldown.
 			redDelay = 0;
 			PowerRed(GetElectronAmount("Red"));
 		} else {
@@ -515,7 +515,7 @@ public class Player : MonoBehaviour {
 					return;
 				}
 			}
-			if (Input.GetKeyDown(KeyCode.Alpha3) || (Input.GetAxis("LB") != 0) && greenDelay >= 0.15f) {
+			if ((Input.GetKeyDown(KeyCode.Alpha3) || Input.GetAxis("LB") != 0) && greenDelay >= 0.15f) {
 				greenDelay = 0;
 				PowerGreen(GetElectronAmount("Green"));
 			} else if (Input.GetKeyDown(KeyCode.Alpha4) || input.leftTrigger != 0) {
