@@ -120,8 +120,9 @@ public static class Program {
 		Dictionary<string, int> visible = new Dictionary<string, int>();
 		foreach (GameObject go in OnScreen()) {
 			if (go.renderer == null || !go.renderer.enabled || go.GetComponent(typeof(TextMesh)) != null) continue;
-			string label = go.name.Replace("(Clone)", "");
+			string label = go.name;
 			for (Transform t = go.transform.parent; t != null; t = t.parent) label = t.name + "/" + label;
+			label = label.Replace("(Clone)", "");
 			int count;
 			visible.TryGetValue(label, out count);
 			visible[label] = count + 1;

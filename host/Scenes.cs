@@ -103,8 +103,8 @@ public static class Scenes {
 		Shown("TouchUp", touchPad, -22, 2);
 		Shown("TouchDown", touchPad, -22, -2);
 		for (int p = 0; p < powers.Length; p++) {
-			Stack(Obj(powers[p], null, -12, 5 - p));
-			Stack(Obj(powers[p] + " Touch", touchPad, 0, 4.5f - 3 * p));
+			Stack(Obj(powers[p], null, -12, 5 - p), "ControllerButtons");
+			Stack(Obj(powers[p] + " Touch", touchPad, 0, 4.5f - 3 * p), "Untagged");
 		}
 	}
 
@@ -205,8 +205,9 @@ public static class Scenes {
 		return electron;
 	}
 
-	static void Stack (GameObject power) {
-		for (int i = 1; i <= 4; i++) Shown("x" + i, power, 0.6f * i, 0);
+	// Icons x1 to x4; the controller's go with its overlay when touch replaces it.
+	static void Stack (GameObject power, string tag) {
+		for (int i = 1; i <= 4; i++) Tag(Shown("x" + i, power, 0.6f * i, 0), tag);
 	}
 
 	static GameObject Obj (string name, GameObject parent, float x, float y) {

@@ -15,8 +15,21 @@ static class Play {
 			if (prefs[i + 1] is int) PlayerPrefs.SetInt((string)prefs[i], (int)prefs[i + 1]);
 			else PlayerPrefs.SetString((string)prefs[i], (string)prefs[i + 1]);
 		}
+		Random.seed = 1;
 		Scenes.Register(touch);
 		UnityPlayer.Start(scene);
+	}
+
+	// The main menu, from init, with the splash already seen.
+	public static void Menu (params object[] prefs) {
+		Open("init", new object[] { "showSplash", "false" }.Concat(prefs).ToArray());
+		Do("wait 2");
+	}
+
+	// Play, picked from the menu, once the ship has glided to the centre.
+	public static void Game (params object[] prefs) {
+		Menu(prefs);
+		Do("key Space", "wait 45");
 	}
 
 	public static void Do (params string[] commands) {
