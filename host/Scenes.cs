@@ -34,8 +34,8 @@ public static class Scenes {
 	}
 
 	static void InitScene () {
-		Obj("Init", null, 0, 0).AddComponent<init>();
 		Obj("OUYA", null, 0, 0).AddComponent<OuyaAnswers>();
+		Obj("Init", null, 0, 0).AddComponent<init>();
 	}
 
 	static void GameScene (bool touch) {
@@ -72,9 +72,7 @@ public static class Scenes {
 		Obj("Stars Near", level, 0, 0).AddComponent<ParticleSystem>();
 		Obj("Stars Far", level, 0, 0).AddComponent<ParticleSystem>();
 		Shown("Sprite", level, 8, 5).AddComponent<UVAnimation>();
-		RandomRotate rotate = Shown("Nebula", level, -8, 5).AddComponent<RandomRotate>();
-		rotate.upRotateSpeed = 10;
-		rotate.forwardRotateSpeed = 20;
+		Shown("Nebula", level, -8, 5).AddComponent<RandomRotate>().forwardRotateSpeed = 20;
 		Shown("Section", null, 0, -7).AddComponent<DestroySection>();
 
 		Shown("Splash", null, 0, 0).AddComponent<SplashClip>();
@@ -137,6 +135,7 @@ public static class Scenes {
 	}
 
 	static void InstructionsScene () {
+		Tag(Obj("Main Camera", null, 0, 0), "MainCamera").AddComponent<Camera>().orthographicSize = 7.5f;
 		GameObject ship = Ship(-6);
 		BasicMovementAWSD demo = ship.AddComponent<BasicMovementAWSD>();
 		demo.Red = Colour("Red", Color.red);
@@ -160,13 +159,13 @@ public static class Scenes {
 	}
 
 	static void PurchaseScene () {
+		Obj("OUYA", null, 0, 0).AddComponent<OuyaAnswers>();
 		GameObject store = Obj("Store", null, 0, 0);
 		store.AddComponent<InputHandlerPattern>();
 		store.AddComponent<Purchase>();
-		Obj("OUYA", null, 0, 0).AddComponent<OuyaAnswers>();
-		Text("Purchase", "O: Buy the full game", null, 0, 0);
+		Text("Purchase", "Buy the full game", null, 0, 0);
 		Tag(Text("Full Game", "The shockwave and levels 4 to 7", null, 0, 3), "PowerUpText");
-		Hidden(Text("Play Game", "Hold O: Play", null, 0, 0));
+		Hidden(Text("Play Game", "Play Game", null, 0, 0));
 		Hidden(Text("Thanks for Purchase", "Thanks for your purchase!", null, 0, 3));
 		Hidden(Text("Transaction Failed", "Transaction Failed", null, 0, -3));
 		Hidden(Text("Transaction Canceled", "Transaction Canceled", null, 0, -3));

@@ -248,9 +248,9 @@ public class HighScores : MonoBehaviour
 		fb.HandleUpDownButtons(yDir);
 
 		// get horizontal input.
-		if(Input.GetKeyDown(KeyCode.D) || input.leftStickInput.x < 0 || Input.GetAxis("Horizontal") < 0 || input.dPadInput.x < 0)			
+		if(Input.GetKeyDown(KeyCode.A) || input.leftStickInput.x < 0 || Input.GetAxis("Horizontal") < 0 || input.dPadInput.x < 0)			
 			xDir = -1;			
-		else if (Input.GetKeyDown(KeyCode.A) || input.leftStickInput.x > 0 || Input.GetAxis("Horizontal") > 0 || input.dPadInput.x > 0)
+		else if (Input.GetKeyDown(KeyCode.D) || input.leftStickInput.x > 0 || Input.GetAxis("Horizontal") > 0 || input.dPadInput.x > 0)
 			xDir = 1;												
 			
 		if (xDir != 0){

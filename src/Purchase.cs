@@ -78,12 +78,14 @@ public class Purchase : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, OuyaSDK.IM
 	
 	virtual public void OuyaPurchaseOnFailure(int errorCode, string errorMessage)
 	{
-		
+		failed.renderer.enabled = true;
+		startbuying = false;
 	}
 	
 	virtual public void OuyaPurchaseOnCancel()
 	{
-
+		canceled.renderer.enabled = true;
+		startbuying = false;
 	}
 	
 	virtual public void Success()
