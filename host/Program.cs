@@ -103,8 +103,8 @@ public static class Program {
 		foreach (GameObject go in OnScreen()) {
 			TextMesh mesh = go.GetComponent(typeof(TextMesh)) as TextMesh;
 			GUIText gui = go.GetComponent(typeof(GUIText)) as GUIText;
-			if (mesh != null && go.renderer.enabled) texts.Add(new KeyValuePair<Vector3, string>(go.transform.position, mesh.text + Hex(go.renderer.material.color)));
-			else if (gui != null && gui.enabled) texts.Add(new KeyValuePair<Vector3, string>(go.transform.position, gui.text));
+			if (mesh != null && go.renderer.enabled && mesh.text != "") texts.Add(new KeyValuePair<Vector3, string>(go.transform.position, mesh.text + Hex(go.renderer.material.color)));
+			else if (gui != null && gui.enabled && gui.text != "") texts.Add(new KeyValuePair<Vector3, string>(go.transform.position, gui.text));
 		}
 		return texts.OrderBy(t => -t.Key.y).ThenBy(t => t.Key.x)
 			.GroupBy(t => Math.Round(t.Key.y, 1)).Select(row => string.Join("  ", row.Select(t => t.Value))).ToList();

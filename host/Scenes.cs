@@ -251,15 +251,25 @@ public static class Scenes {
 }
 
 // Stands in for the game scene's splash animation: its event calls InterfaceScript.SplashDone a few
-// seconds in, and the clip leaves Splash hidden.
+// seconds in, and the clip leaves Splash hidden; on a visit without the splash, at once.
 public class SplashClip : MonoBehaviour {
 	public float length = 3;
 	float played;
 
+	InterfaceScript inter;
+
+	public virtual void Start () {
+		inter = GameObject.Find("Player").GetComponent("InterfaceScript") as InterfaceScript;
+		if (!inter.isSplashing) Done();
+	}
+
 	public virtual void Update () {
 		played += Time.deltaTime;
-		if (played < length) return;
-		(GameObject.Find("Player").GetComponent("InterfaceScript") as InterfaceScript).SplashDone();
+		if (played >= length) Done();
+	}
+
+	void Done () {
+		inter.SplashDone();
 		gameObject.SetActiveRecursively(false);
 	}
 }

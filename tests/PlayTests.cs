@@ -24,6 +24,17 @@ public class PlayTests {
 	}
 
 	[Fact]
+	public void TheSplashShowsOnTheFirstVisitOnly () {
+		Play.Open("init");
+		Play.Do("wait 2", "key S");
+		Assert.True(GameObject.Find("Splash"));
+		Assert.True(Play.Shows("Play #289CD7"));
+		Play.Do("wait 180", "key W", "button O", "axis B 1");
+		Assert.Equal("game", Application.loadedLevelName);
+		Assert.False(GameObject.Find("Splash"));
+	}
+
+	[Fact]
 	public void TheMenuMovesTheHighlightWithWrappingAndPicksARow () {
 		Play.Menu();
 		Play.Do("key W");

@@ -7,8 +7,6 @@ namespace UnityEngine {
 		public float x, y;
 
 		public Vector2 (float x, float y) { this.x = x; this.y = y; }
-
-		public override string ToString () { return string.Format("({0:F1}, {1:F1})", x, y); }
 	}
 
 	public struct Vector3 {
@@ -45,8 +43,6 @@ namespace UnityEngine {
 			if (m <= maxDistanceDelta || m == 0) return target;
 			return current + d / m * maxDistanceDelta;
 		}
-
-		public override string ToString () { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 
 	public struct Quaternion {
@@ -125,8 +121,6 @@ namespace UnityEngine {
 			t = Mathf.Clamp01(t);
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
-
-		public override string ToString () { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 
 	public static class Mathf {
