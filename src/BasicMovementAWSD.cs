@@ -124,7 +124,7 @@ public class BasicMovementAWSD : MonoBehaviour {
 
 		//ANIMATING POWERUP?
 		if(isplaying){
-			if(orb){
+			if(orb || previousPressed == "LB"){
 				string name = previousPressed;
 				switch(name){
 					case "RB":
@@ -258,6 +258,7 @@ public class BasicMovementAWSD : MonoBehaviour {
 		innerShell.renderer.material.color = new Color(0.14f, 0.83f, 0.161f, 1.0f);
 		outerShell.renderer.material.color = new Color(0.14f, 0.83f, 0.161f, 1.0f);
 		Time.timeScale = 0.3f;
+		timer = 0;
 		SetUpPlayer("LB");
 	}
 

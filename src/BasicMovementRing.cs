@@ -6,7 +6,7 @@ public class BasicMovementRing : MonoBehaviour {
 	public Quaternion rotation = Quaternion.identity;
 
 	public virtual void Start () {
-		
+		PlayerPrefs.SetString("showSplash", "false");
 	}
 	
 	public virtual void Update () {

@@ -457,7 +457,7 @@ public class Player : MonoBehaviour {
 						if (myTouches1[i].position.y < j && greenDelay >= 0.15f) {
 							greenDelay = 0;
 							PowerGreen(GetElectronAmount("Green"));
-						} else if (myTouches1[i].position.y > j && myTouches1[i].position.y < j*2 && yellowDelay >= 0.15f) {
+						} else if (myTouches1[i].position.y > j && myTouches1[i].position.y < j*2 && yellowDelay >= 0.15f && !game.isTrial) {
 							yellowDelay = 0;
 							PowerYellow(GetElectronAmount("Yellow"));
 						} else if (myTouches1[i].position.y > j*2 && myTouches1[i].position.y < j*3 && redDelay >= 0.15f) {

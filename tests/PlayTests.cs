@@ -367,6 +367,12 @@ public class PlayTests {
 		Play.Do("touch 1000 450");
 		Assert.Equal(0, Ship.GetElectronAmount("Red"));
 		Assert.Equal(new[] { 1, 0 }, new[] { Stack("Magnet Touch"), Stack("Magnet") });
+		// The bomb band fires nothing in the trial, and the bomb in the full game.
+		Play.Do("touch 1000 270");
+		Assert.Equal(1, Ship.GetElectronAmount("Yellow"));
+		Play.Open("init", true, "showSplash", "false", "fullgame", "true");
+		Play.Do("wait 2", "touch 600 300", "wait 45", "key T", "touch 1000 270");
+		Assert.Equal(0, Ship.GetElectronAmount("Yellow"));
 	}
 
 	[Fact]

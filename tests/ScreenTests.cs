@@ -84,7 +84,11 @@ public class ScreenTests {
 		Play.Do("wait 20", "axis LB 1");
 		Assert.Equal(0.3f, Time.timeScale);
 		Assert.True(Play.Shows("Slow Time"));
-		Play.Do("wait 60", "axis LT 1");
+		Play.Do("wait 60");
+		Assert.Equal(1, Time.timeScale);
+		Play.Do("wait 20", "axis LB 1", "wait 30");
+		Assert.Equal(0.3f, Time.timeScale);
+		Play.Do("wait 40", "axis LT 1");
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(Play.Shows("Magnet") && GameObject.Find("PowerBlue Instructions(Clone)"));
 		Play.Do("wait 30");
@@ -151,6 +155,7 @@ public class ScreenTests {
 		Assert.Equal(7.5f, GameObject.Find("Ring").transform.eulerAngles.x, 2);
 		Play.Do("axis B 1");
 		Assert.Equal("game", Application.loadedLevelName);
+		Assert.False(GameObject.Find("Splash"));
 	}
 
 	[Fact]

@@ -25,7 +25,7 @@ namespace UnityEngine {
 		}
 
 		// Takes effect at the end of the frame.
-		public static void Destroy (Object o) { UnityPlayer.destroyQueue.Add(o); }
+		public static void Destroy (Object o) { if (o != null) UnityPlayer.destroyQueue.Add(o); }
 	}
 
 	public sealed class GameObject : Object {
