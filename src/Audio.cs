@@ -95,6 +95,7 @@ public class Audio : MonoBehaviour
 		layer6.volume = music / 100;
 		layer7.volume = music / 100;
 		
+		death.volume = effects / 100;
 		slomo.volume = effects / 100;
 		shield.volume = effects / 100;
 		vacuum.volume = effects / 100;
@@ -104,7 +105,9 @@ public class Audio : MonoBehaviour
 		yellowAudio.volume = effects / 100;
 		redAudio.volume = effects / 100;
 		menuswitch.volume = effects / 100;
+		menuselect.volume = effects / 100;
 		levelExplosion.volume = effects / 100;
+		hodor.volume = effects / 100;
 	}
 
 	public virtual void StartMusic (int level) 

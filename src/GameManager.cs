@@ -210,9 +210,9 @@ public class GameManager : MonoBehaviour {
         // Example: with level 1 and phase 1, 15 + 1/2.7 + 1/1.5 is about 16.04, which rounds to
         // 16.
         float speedModifier = speedbase + Mathf.Pow(l, 2) / 2.7f + Mathf.Pow(p, 2) / 1.5f;
-        // This also sets the particle speed, and it only takes effect once levelManager has been
-        // found.
-        if (levelManager != null) levelManager.SetParticleSpeed(p / 3f);
+        // This also sets the particle speed from the current phase, and it only takes effect once
+        // levelManager has been found.
+        if (levelManager != null) levelManager.SetParticleSpeed(phase / 3f);
         return Mathf.RoundToInt(speedModifier);
     }
 
@@ -328,7 +328,7 @@ public class GameManager : MonoBehaviour {
         int currentLevel;
         // Roughly a 21% roll (0 to 20 out of 0 to 99) that applies only while special slots
         // remain. Any colour not chosen stays Blue.
-        if (specialSpawnChance <= specialSpawnLimit && SpecAtomCount <= SpecAtomLimit) {
+        if (specialSpawnChance <= specialSpawnLimit && SpecAtomCount < SpecAtomLimit) {
             // Random.Range over ints 0 to 1 gives 0 or 1, so z is -1 or 0 and only nudges the lane
             // upward by one or leaves it.
             float z = (Random.Range(0, 2) - 1);

@@ -354,9 +354,7 @@ public class Player : MonoBehaviour {
 				menudelay = 0;
 				if (currentMenuPos == max) {
 					currentMenuPos = 1;
-					// The row turned white on wrap-down is always Menu5, whatever max is. With max
-					// of 2 in Options, row 2 keeps its highlight colour.
-					GameObject.Find("Menu5").renderer.material.color = Color.white;
+					GameObject.Find("Menu" + max).renderer.material.color = Color.white;
 					GameObject.Find("Menu" + currentMenuPos).renderer.material.color = RGB(40, 156, 215);
 					menudir = 1;
 				} else {

@@ -50,7 +50,7 @@ public class Score : MonoBehaviour {
 				totalScore.text = ((int.Parse(totalScore.text) + int.Parse(scorelist[i].amount.ToString())).ToString());
 				totalScore.gameObject.transform.localScale = new Vector3(0.35f,0.35f,0.35f);
 				scorelist[i].SelfDestruct();
-				scorelist.RemoveAt(i);
+				scorelist.RemoveAt(i--);
 			}
 		}
 		
