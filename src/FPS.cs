@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 public class FPS : MonoBehaviour {
     public float updateInterval = 0.5f;
@@ -24,7 +23,7 @@ public class FPS : MonoBehaviour {
         if (!(timeleft > 0)) {
             // Shows the mean of the per-frame rates, each scaled by timeScale, over the frames
             // since the last refresh.
-            guiText.text = RuntimeServices.op_Addition(string.Empty, (accum / frames).ToString("f2"));
+            guiText.text = (accum / frames).ToString("f2");
             timeleft = updateInterval;
             accum = 0;
             frames = 0;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityScript.Lang;
-using Boo.Lang.Runtime;
 
 public class GameManager : MonoBehaviour {
     public Score scoreScript;
@@ -198,7 +196,7 @@ public class GameManager : MonoBehaviour {
     }
 
     public virtual string end() {
-        PlayerPrefs.SetInt("score", UnityBuiltins.parseInt(scoreScript.totalScore.text));
+        PlayerPrefs.SetInt("score", int.Parse(scoreScript.totalScore.text));
         return string.Empty;
     }
 
