@@ -98,19 +98,17 @@ public class GameManager : MonoBehaviour {
         atomlist = new Atom[amountofatoms];
         electronlist = new Electron[amountofelectrons];
         atom = Resources.Load("Prefabs/Atom") as GameObject;
-        int i = 0;
-        GameObject gameObject;
-        for (; i < amountofatoms; i++) {
-            gameObject = (GameObject) (Instantiate(atom, new Vector3(0, 100, 0), Quaternion.identity) as GameObject);
-            Vector3 vector2 = gameObject.transform.eulerAngles;
-            vector2.z = 135;
-            gameObject.transform.eulerAngles = vector2;
-            atomlist[i] = gameObject.GetComponent("Atom") as Atom;
+        GameObject instance;
+        for (int i = 0; i < amountofatoms; i++) {
+            instance = Instantiate(atom, new Vector3(0, 100, 0), Quaternion.identity) as GameObject;
+            Vector3 angles = instance.transform.eulerAngles;
+            angles.z = 135;
+            instance.transform.eulerAngles = angles;
+            atomlist[i] = instance.GetComponent("Atom") as Atom;
         }
-        i = 0;
-        for (; i < amountofelectrons; i++) {
-            gameObject = Instantiate(Resources.Load("Prefabs/Electron"), new Vector3(0, 100, 0), Quaternion.identity) as GameObject;
-            electronlist[i] = gameObject.GetComponent("Electron") as Electron;
+        for (int i = 0; i < amountofelectrons; i++) {
+            instance = Instantiate(Resources.Load("Prefabs/Electron"), new Vector3(0, 100, 0), Quaternion.identity) as GameObject;
+            electronlist[i] = instance.GetComponent("Electron") as Electron;
         }
         player = GameObject.Find("Player");
         playerScript = player.GetComponent("Player") as Player;
@@ -126,8 +124,8 @@ public class GameManager : MonoBehaviour {
         spawntimer = get_spawntime(level, phase);
         levelManager = GameObject.Find("Level Container").GetComponent("LevelController") as LevelController;
         if (currentSystem == system.Touch) inter.SetTouch();
-        GameObject[] gameObjectArray2 = GameObject.FindGameObjectsWithTag("Tip");
-        tip = gameObjectArray2[Random.Range(0, gameObjectArray2.Length)];
+        GameObject[] tips = GameObject.FindGameObjectsWithTag("Tip");
+        tip = tips[Random.Range(0, tips.Length)];
         tip.renderer.enabled = true;
     }
 
@@ -163,21 +161,12 @@ public class GameManager : MonoBehaviour {
             else if (SpecAtomCount > SpecAtomLimit) SpecAtomCount = SpecAtomLimit;
             for (int i = 0; i < atomlist.Length; ++i) {
                 if (atomlist[i].isActive) {
-                    float z;
-                    Vector3 vector2;
+                    Vector3 position = atomlist[i].gameObject.transform.position;
                     // Blue atoms move at full speed; every other colour moves at speed times
                     // speedspecial (0.8).
-                    if (atomlist[i].tag != "Blue") {
-                        z = atomlist[i].gameObject.transform.position.x - speed * speedspecial * Time.deltaTime;
-                        vector2 = atomlist[i].gameObject.transform.position;
-                        vector2.x = z;
-                        atomlist[i].gameObject.transform.position = vector2;
-                    } else {
-                        float z2 = atomlist[i].gameObject.transform.position.x - speed * Time.deltaTime;
-                        Vector3 positionVector = atomlist[i].gameObject.transform.position;
-                        positionVector.x = z2;
-                        atomlist[i].gameObject.transform.position = positionVector;
-                    }
+                    if (atomlist[i].tag != "Blue") position.x -= speed * speedspecial * Time.deltaTime;
+                    else position.x -= speed * Time.deltaTime;
+                    atomlist[i].gameObject.transform.position = position;
                     // Atoms past x = -25 go back to the parking spot at y = 100. A special one
                     // also frees its slot in the count.
                     if (!(atomlist[i].gameObject.transform.position.x > -25)) {
@@ -230,22 +219,19 @@ public class GameManager : MonoBehaviour {
         return 0.25f + 0.5f / l - p * 0.05f;
     }
 
-    public virtual void HandlePoints(string t, int m, bool b, Vector3 pos) {
+    public virtual void HandlePoints(string colour, int multiplier, bool invincible, Vector3 pos) {
         int toAdd = 0;
-        string str = t;
-        if (str == "Green") {
+        if (colour == "Green") {
             // Green moves up one phase. Going past phasemax moves up a level, unless this is the
             // top level.
-            toAdd = 2 * level * m;
+            toAdd = 2 * level * multiplier;
             phase += 1;
             SpecAtomCount -= 1;
             if (phase > phasemax && level != levelmax) {
                 // The trial stops at level 3 and shows the purchase prompts. The phase is then
                 // clamped back to phasemax.
                 if (isTrial && level == 3) {
-                    int index = 0;
-                    GameObject[] buyPrompts;
-                    for (int count = (buyPrompts = GameObject.FindGameObjectsWithTag("Plxbuy")).Length; index < count; index++) buyPrompts[index].renderer.enabled = true;
+                    foreach (GameObject buyPrompt in GameObject.FindGameObjectsWithTag("Plxbuy")) buyPrompt.renderer.enabled = true;
                 } else {
                     phase = 1;
                     level += 1;
@@ -262,10 +248,10 @@ public class GameManager : MonoBehaviour {
                 }
             }
             phase = Mathf.Clamp(phase, 1, phasemax);
-        } else if (str == "Yellow") {
+        } else if (colour == "Yellow") {
             // Example: 300 gathered points give -round(6) = -6. Below 25 points the loss is zero.
             toAdd = -Mathf.RoundToInt(pointsgathered * 0.02f);
-            if (!b) phase -= 1;
+            if (!invincible) phase -= 1;
             SpecAtomCount -= 1;
             // When the phase drops to 0 the player goes down a level at phasemax. On level 1 the
             // phase instead stays at 1.
@@ -279,12 +265,12 @@ public class GameManager : MonoBehaviour {
                 } else phase = 1;
                 aud.StartMusic(level);
             }
-        } else if (str == "Blue") {
-            toAdd = 2 * level * m;
-        } else if (str == "Red") {
-            // Red only scores when b is true.
-            if (b) {
-                toAdd = 8 * level * m;
+        } else if (colour == "Blue") {
+            toAdd = 2 * level * multiplier;
+        } else if (colour == "Red") {
+            // Red only scores when the player is invincible.
+            if (invincible) {
+                toAdd = 8 * level * multiplier;
                 SpecAtomCount -= 1;
             }
         }
@@ -314,87 +300,84 @@ public class GameManager : MonoBehaviour {
     }
 
     public virtual void newAtom(float y) {
-        bool flag = true;
         atomamount += 1;
         // Only the first 40 of the 50 pooled atoms are ever used. The index wraps around, so an
         // old atom that is still active can be reused.
         if (atomamount == 40) atomamount = 0;
-        string str = "Blue";
-        Material den = Blue;
+        string colour = "Blue";
+        Material material = Blue;
         specialSpawnChance = Random.Range(0, 100);
         specialSpawnLimit = 20;
-        int currentLevel;
         // Roughly a 21% roll (0 to 20 out of 0 to 99) that applies only while special slots
         // remain. Any colour not chosen stays Blue.
         if (specialSpawnChance <= specialSpawnLimit && SpecAtomCount < SpecAtomLimit) {
-            // Random.Range over ints 0 to 1 gives 0 or 1, so z is -1 or 0 and only nudges the lane
-            // upward by one or leaves it.
-            float z = (Random.Range(0, 2) - 1);
+            // Random.Range over ints 0 to 1 gives 0 or 1, so nudge is -1 or 0 and only moves the
+            // lane upward by one or leaves it.
+            float nudge = Random.Range(0, 2) - 1;
             // With 10 or fewer points, the only special colour is Green, which keeps early play on
             // the positive side.
-            if (pointsgathered <= 10 && allowgreen == flag) {
-                str = "Green";
-                den = Green;
-                y += z;
+            if (pointsgathered <= 10 && allowgreen) {
+                colour = "Green";
+                material = Green;
+                y += nudge;
                 greentimeout();
                 SpecAtomCount += 1;
             } else if (pointsgathered > 10) {
                 int randChance = Random.Range(0, 100);
-                currentLevel = level;
-                if (currentLevel == 1) {
-                    if (randChance < 50 && allowgreen == flag) {
-                        str = "Green";
-                        den = Green;
-                        y += z;
+                if (level == 1) {
+                    if (randChance < 50 && allowgreen) {
+                        colour = "Green";
+                        material = Green;
+                        y += nudge;
                         greentimeout();
                         SpecAtomCount += 1;
                     }
-                } else if (currentLevel == 2) {
+                } else if (level == 2) {
                     if (randChance < 40) {
-                        str = "Red";
-                        den = Red;
-                        y += z;
+                        colour = "Red";
+                        material = Red;
+                        y += nudge;
                         SpecAtomCount += 1;
-                    } else if (randChance < 60 && allowgreen == flag) {
-                        str = "Green";
-                        den = Green;
-                        y += z;
+                    } else if (randChance < 60 && allowgreen) {
+                        colour = "Green";
+                        material = Green;
+                        y += nudge;
                         greentimeout();
                         SpecAtomCount += 1;
                     }
-                } else if (currentLevel == 7) {
+                } else if (level == 7) {
                     if (randChance < 40 + phase * 5) {
-                        str = "Red";
-                        den = Red;
-                        y += z;
+                        colour = "Red";
+                        material = Red;
+                        y += nudge;
                         SpecAtomCount += 1;
                     } else if (randChance < 52 + phase * 5) {
-                        str = "Yellow";
-                        den = this.Yellow;
-                        y += z;
+                        colour = "Yellow";
+                        material = this.Yellow;
+                        y += nudge;
                         SpecAtomCount += 1;
-                    } else if (allowgreen == flag) {
-                        str = "Green";
-                        den = Green;
-                        y += z;
+                    } else if (allowgreen) {
+                        colour = "Green";
+                        material = Green;
+                        y += nudge;
                         greentimeout();
                         SpecAtomCount += 1;
                     }
                 } else {
                     if (randChance < 20) {
-                        str = "Red";
-                        den = Red;
-                        y += z;
+                        colour = "Red";
+                        material = Red;
+                        y += nudge;
                         SpecAtomCount += 1;
                     } else if (randChance < 32) {
-                        str = "Yellow";
-                        den = this.Yellow;
-                        y += z;
+                        colour = "Yellow";
+                        material = this.Yellow;
+                        y += nudge;
                         SpecAtomCount += 1;
-                    } else if (allowgreen == flag) {
-                        str = "Green";
-                        den = Green;
-                        y += z;
+                    } else if (allowgreen) {
+                        colour = "Green";
+                        material = Green;
+                        y += nudge;
                         greentimeout();
                         SpecAtomCount += 1;
                     }
@@ -403,14 +386,14 @@ public class GameManager : MonoBehaviour {
         }
         // The lanes run from 1 to 5. Example: lane 1 sits at 6.5 - 2.2 = 4.3 and lane 5 at -4.5.
         y = Mathf.Clamp(y, 1, 5);
-        if (str != "Blue") {
+        if (colour != "Blue") {
             // Two special atoms in a row never share a lane.
             if (y == lastSpecialY) y = y == 1 ? 2 : 1;
             lastSpecialY = y;
         }
         atomlist[atomamount].gameObject.transform.position = new Vector3(18, 6.5f - 2.2f * y, 0);
-        atomlist[atomamount].SetColor(den, str);
-        atomlist[atomamount].gameObject.tag = str;
+        atomlist[atomamount].SetColor(material, colour);
+        atomlist[atomamount].gameObject.tag = colour;
         atomlist[atomamount].isActive = true;
         atomlist[atomamount].AddElectron();
     }
@@ -419,139 +402,130 @@ public class GameManager : MonoBehaviour {
         if (newPattern) {
             // The allowed patterns form a window of up to four indices, from level-3 to level. The
             // exclusive upper bound is level+1.
-            int clampNum = -3 + level;
-            clampNum = Mathf.Clamp(clampNum, 0, levelmax);
+            int startRange = -3 + level;
+            startRange = Mathf.Clamp(startRange, 0, levelmax);
             int endRange = Mathf.Clamp(level + 1, 0, levelmax + 1);
-            currentPattern = Random.Range(clampNum, endRange);
+            currentPattern = Random.Range(startRange, endRange);
             patternCount = 0;
             newPattern = false;
         }
-        int cp = currentPattern;
         // Each call runs one row of the current pattern. The last row sets newPattern so that the
         // next call rolls a new one.
-        if (cp == 0) {
-            int pc = patternCount;
-            if (pc == 0) newAtom(1);
-            else if (pc == 1) newAtom(2);
-            else if (pc == 2) newAtom(3);
-            else if (pc == 3) newAtom(4);
-            else if (pc == 4) {
+        if (currentPattern == 0) {
+            if (patternCount == 0) newAtom(1);
+            else if (patternCount == 1) newAtom(2);
+            else if (patternCount == 2) newAtom(3);
+            else if (patternCount == 3) newAtom(4);
+            else if (patternCount == 4) {
                 newAtom(5);
                 newPattern = true;
             }
         }
-        else if (cp == 1) {
-            int pc = patternCount;
-            if (pc == 0) newAtom(3);
-            else if (pc == 1) {
+        else if (currentPattern == 1) {
+            if (patternCount == 0) newAtom(3);
+            else if (patternCount == 1) {
                 newAtom(2);
                 newAtom(4);
             }
-            else if (pc == 2) {
+            else if (patternCount == 2) {
                 newAtom(1);
                 newAtom(5);
                 newPattern = true;
             }
         }
-        else if (cp == 2) {
-            int pc = patternCount;
-            if (pc == 0) newAtom(1);
-            else if (pc == 1) newAtom(4);
-            else if (pc == 2) {
+        else if (currentPattern == 2) {
+            if (patternCount == 0) newAtom(1);
+            else if (patternCount == 1) newAtom(4);
+            else if (patternCount == 2) {
                 newAtom(2);
                 newAtom(3);
             }
-            else if (pc == 3) {
+            else if (patternCount == 3) {
                 newAtom(5);
                 newPattern = true;
             }
         }
-        else if (cp == 3) {
-            int pc = patternCount;
-            if (pc == 0) newAtom(4);
-            else if (pc == 1) {
+        else if (currentPattern == 3) {
+            if (patternCount == 0) newAtom(4);
+            else if (patternCount == 1) {
                 newAtom(2);
                 newAtom(4);
             }
-            else if (pc == 2) {
+            else if (patternCount == 2) {
                 newAtom(1);
                 newAtom(2);
             }
-            else if (pc == 3) {
+            else if (patternCount == 3) {
                 newAtom(1);
                 newAtom(5);
             }
-            else if (pc == 4) {
+            else if (patternCount == 4) {
                 newAtom(3);
                 newAtom(5);
                 newPattern = true;
             }
         }
-        else if (cp == 4) {
-            int pc = patternCount;
-            if (pc == 0) {
+        else if (currentPattern == 4) {
+            if (patternCount == 0) {
                 newAtom(2);
                 newAtom(3);
                 newAtom(4);
             }
-            else if (pc == 1) {
+            else if (patternCount == 1) {
                 newAtom(2);
                 newAtom(3);
                 newAtom(4);
             }
-            else if (pc == 2) newAtom(1);
-            else if (pc == 3) newAtom(2);
-            else if (pc == 4) {
+            else if (patternCount == 2) newAtom(1);
+            else if (patternCount == 3) newAtom(2);
+            else if (patternCount == 4) {
                 newAtom(3);
                 newPattern = true;
             }
         }
-        else if (cp == 5) {
-            int pc = patternCount;
-            if (pc == 0) {
+        else if (currentPattern == 5) {
+            if (patternCount == 0) {
                 newAtom(1);
                 newAtom(5);
             }
-            else if (pc == 1) {
+            else if (patternCount == 1) {
                 newAtom(2);
                 newAtom(4);
             }
-            else if (pc == 2) {
+            else if (patternCount == 2) {
                 newAtom(3);
                 newPattern = true;
             }
         }
-        else if (cp == 6) {
-            int pc = patternCount;
-            if (pc == 0) {
+        else if (currentPattern == 6) {
+            if (patternCount == 0) {
                 newAtom(1);
                 newAtom(2);
                 newAtom(4);
                 newAtom(5);
             }
-            else if (pc == 1) {
+            else if (patternCount == 1) {
                 newAtom(2);
                 newAtom(4);
             }
-            else if (pc == 2) {
+            else if (patternCount == 2) {
                 newAtom(2);
                 newAtom(4);
             }
-            else if (pc == 3) newAtom(4);
-            else if (pc == 4) newAtom(3);
-            else if (pc == 5) {
+            else if (patternCount == 3) newAtom(4);
+            else if (patternCount == 4) newAtom(3);
+            else if (patternCount == 5) {
                 newAtom(2);
                 newPattern = true;
             }
         }
-        else if (cp == 7) {
-            int pc = patternCount;
-            if (pc == 0) newAtom(4);
-            else if (pc == 1) newAtom(3);
-            else if (pc == 2) newAtom(2);
-            else if (pc == 3) newAtom(3);
-            else if (pc == 4) newAtom(4);
-            else if (pc == 5) {
+        else if (currentPattern == 7) {
+            if (patternCount == 0) newAtom(4);
+            else if (patternCount == 1) newAtom(3);
+            else if (patternCount == 2) newAtom(2);
+            else if (patternCount == 3) newAtom(3);
+            else if (patternCount == 4) newAtom(4);
+            else if (patternCount == 5) {
                 newAtom(5);
                 newPattern = true;
             }
