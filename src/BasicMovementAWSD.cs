@@ -88,30 +88,15 @@ public class BasicMovementAWSD : MonoBehaviour {
 		// The arrow being pressed is brought forward to z -0.01, and the other is pushed back to
 		// 0.78.
 		if(Input.GetAxis("Vertical") > 0){
-			float z = -0.01f;
-			Vector3 t2 = new Vector3(up.transform.position.x, up.transform.position.y, z);
-			up.transform.position = t2;
-
-			float z2 = 0.7809843f;
-			Vector3 t4 = new Vector3(down.transform.position.x, down.transform.position.y, z2);
-			down.transform.position = t4;
+			up.transform.position = new Vector3(up.transform.position.x, up.transform.position.y, -0.01f);
+			down.transform.position = new Vector3(down.transform.position.x, down.transform.position.y, 0.7809843f);
 
 		} else if(Input.GetAxis("Vertical") < 0) {
-			float z = -0.01f;
-			Vector3 t2 = new Vector3(down.transform.position.x, down.transform.position.y, z);
-			down.transform.position = t2;
-			
-			float z2 = 0.7809843f;
-			Vector3 t4 = new Vector3(up.transform.position.x, up.transform.position.y, z2);
-			up.transform.position = t4;
+			down.transform.position = new Vector3(down.transform.position.x, down.transform.position.y, -0.01f);
+			up.transform.position = new Vector3(up.transform.position.x, up.transform.position.y, 0.7809843f);
 		} else{
-			float z2 = 0.7809843f;
-			Vector3 t4 = new Vector3(up.transform.position.x, up.transform.position.y, z2);
-			up.transform.position = t4;
-
-			float z = 0.7809843f;
-			Vector3 t2 = new Vector3(down.transform.position.x, down.transform.position.y, z);
-			down.transform.position = t2;
+			up.transform.position = new Vector3(up.transform.position.x, up.transform.position.y, 0.7809843f);
+			down.transform.position = new Vector3(down.transform.position.x, down.transform.position.y, 0.7809843f);
 		}
 
 
@@ -125,8 +110,7 @@ public class BasicMovementAWSD : MonoBehaviour {
 		//ANIMATING POWERUP?
 		if(isplaying){
 			if(orb || previousPressed == "LB"){
-				string name = previousPressed;
-				switch(name){
+				switch(previousPressed){
 					case "RB":
 						Vector3 u = orb.transform.position;
 						u.x = orb.transform.position.x - (Time.deltaTime * 8);
@@ -152,9 +136,9 @@ public class BasicMovementAWSD : MonoBehaviour {
 						}
 						break;
 					case "RT":
-						float scic = powerup.transform.localScale.x;
-						scic += Time.deltaTime * 20;
-						powerup.transform.localScale = new Vector3(scic,scic,scic);
+						float scale = powerup.transform.localScale.x;
+						scale += Time.deltaTime * 20;
+						powerup.transform.localScale = new Vector3(scale,scale,scale);
 						if(powerup.transform.localScale.x >= 7.78f){
 							SetNormal();
 							Destroy(powerup);
@@ -180,14 +164,10 @@ public class BasicMovementAWSD : MonoBehaviour {
 		previousPressed = cur;
 		GameObject[] menutext = GameObject.FindGameObjectsWithTag ("MenuText");
 		foreach (GameObject go in menutext) {
-			float z2 = 0.7809843f;
-			Vector3 t4 = new Vector3(go.transform.position.x, go.transform.position.y, z2);
-			go.transform.position = t4;
+			go.transform.position = new Vector3(go.transform.position.x, go.transform.position.y, 0.7809843f);
 
 			if(go.name == cur){
-				float z = -0.01f;
-				Vector3 t2 = new Vector3(go.transform.position.x, go.transform.position.y, z);
-				go.transform.position = t2;
+				go.transform.position = new Vector3(go.transform.position.x, go.transform.position.y, -0.01f);
 			}
 		}
 
