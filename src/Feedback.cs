@@ -21,15 +21,15 @@ public class Feedback : MonoBehaviour
 		delay = 0.15f;
 	}
 
-	public new void Start()
+	public void Start()
 	{
-		up = (GameObject.Find("Up_Pressed") as GameObject);
-		down = (GameObject.Find("Down_Pressed") as GameObject);
-		left = (GameObject.Find("Left_Pressed") as GameObject);
-		right = (GameObject.Find("Right_Pressed") as GameObject);
+		up = GameObject.Find("Up_Pressed");
+		down = GameObject.Find("Down_Pressed");
+		left = GameObject.Find("Left_Pressed");
+		right = GameObject.Find("Right_Pressed");
 	}
 
-	public new void Update()
+	public void Update()
 	{
 		// Timers keep falling below zero while idle; any value not above zero lets the next input
 		// through.
@@ -37,7 +37,7 @@ public class Feedback : MonoBehaviour
 		sidetimer -= Time.deltaTime;
 	}
 
-	public new void HandleUpDownButtons(float dir)
+	public void HandleUpDownButtons(float dir)
 	{
 		// Neutral input (dir == 0) takes effect as soon as the cooldown ends and does not restart
 		// it, so release shows within at most one delay.
@@ -73,7 +73,7 @@ public class Feedback : MonoBehaviour
 		}
 	}
 
-	public new void HandleLeftRightButtons(float dir)
+	public void HandleLeftRightButtons(float dir)
 	{
 		if (!(sidetimer > 0))
 		{

@@ -15,9 +15,8 @@ public class Grabber : MonoBehaviour {
     }
 
     public virtual void OnTriggerEnter(Collider c) {
-        GameObject gameObject = c.gameObject;
-        if (gameObject.name == "Atom") {
-            Atom atomScript = gameObject.GetComponent("Atom") as Atom;
+        if (c.gameObject.name == "Atom") {
+            Atom atomScript = c.gameObject.GetComponent("Atom") as Atom;
             // Moves every electron to the player and then resets the list, so each atom gives up
             // its electrons only once.
             if (atomScript.electrons.Count > 0) {

@@ -42,10 +42,10 @@ public class HighScores : MonoBehaviour
 		fb = GetComponent("Feedback") as Feedback;
 		aud = GetComponent("Audio") as Audio;
 		
-		indicator = GameObject.Find("indicator") as GameObject;
-		hsgraphic = GameObject.Find("New Highscore Container") as GameObject;
-		restart = GameObject.Find("Restart") as GameObject;
-		confirm = GameObject.Find("Confirm") as GameObject;
+		indicator = GameObject.Find("indicator");
+		hsgraphic = GameObject.Find("New Highscore Container");
+		restart = GameObject.Find("Restart");
+		confirm = GameObject.Find("Confirm");
 				
 		input = GetComponent("InputHandlerPattern") as InputHandlerPattern;			
 		tm = GameObject.Find("ScoreMesh").GetComponent("TextMesh") as TextMesh;
@@ -279,7 +279,7 @@ public class HighScores : MonoBehaviour
 		fb.HandleLeftRightButtons(-1 * xDir);			
 
 		// change indicator position based on currentname index
-		indicator.transform.position = indicator.transform.position = new Vector3((-1.161871F + (nameindex * 0.5722455F)), indicator.transform.position.y, indicator.transform.position.z);		
+		indicator.transform.position = new Vector3((-1.161871F + (nameindex * 0.5722455F)), indicator.transform.position.y, indicator.transform.position.z);		
 	}
 	
 	public virtual void TextBlinking(){	
@@ -477,7 +477,7 @@ public class HighScores : MonoBehaviour
 	}
 	
 	public virtual void PrintHighscores(){
-		GameObject scorelist = GameObject.Find("Score List") as GameObject;
+		GameObject scorelist = GameObject.Find("Score List");
 		GameObject fab = Resources.Load("Prefabs/HighScoreText") as GameObject;
 		
 		if (hs.Count > 0){
@@ -513,11 +513,10 @@ public class HighScores : MonoBehaviour
 		return new Color((float)r/255, (float)g/255, (float)b/255);
 	}
 	
-	public virtual void SetInterface(string str){
-		string s = str;
+	public virtual void SetInterface(string mode){
 		
 		// only check for each color -> red needs replacement, yellow needs replacement and blue needs to look different to normal.
-		if (s == "nousername"){
+		if (mode == "nousername"){
 			// With no saved username, the red and yellow groups swap sides by 5.8 units and the
 			// blue group is hidden.
 			foreach (GameObject g in (GameObject.FindGameObjectsWithTag("Red"))){
@@ -533,7 +532,7 @@ public class HighScores : MonoBehaviour
 				g.renderer.enabled = false;
 			}
 			
-		}else if (s == "normal"){			
+		}else if (mode == "normal"){			
 			foreach (GameObject g in (GameObject.FindGameObjectsWithTag("Red"))){				
 				g.renderer.enabled = false;				
 			}
@@ -546,7 +545,7 @@ public class HighScores : MonoBehaviour
 				g.renderer.enabled = false;				
 			}			
 			
-		}else if (s == "replay"){
+		}else if (mode == "replay"){
 			foreach (GameObject g in (GameObject.FindGameObjectsWithTag("Red"))){				
 				g.renderer.enabled = false;				
 			}
@@ -556,7 +555,7 @@ public class HighScores : MonoBehaviour
 			}			
 				
 			
-		}else if (s == "first"){
+		}else if (mode == "first"){
 			foreach (GameObject g in (GameObject.FindGameObjectsWithTag("Red"))){				
 				g.renderer.enabled = false;				
 			}

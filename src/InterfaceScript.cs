@@ -15,9 +15,9 @@ public class PowerUpGraphic
 		for (int i=0; i<4; i++)
 		{
 			if (isTouch)
-				graphic[i] = GameObject.Find(_name + " Touch/x" + (i+1)) as GameObject;
+				graphic[i] = GameObject.Find(_name + " Touch/x" + (i+1));
 			else
-				graphic[i] = GameObject.Find(_name + "/x" + (i+1)) as GameObject;
+				graphic[i] = GameObject.Find(_name + "/x" + (i+1));
 		}
 		
 	}
@@ -53,21 +53,21 @@ public class InterfaceScript : MonoBehaviour {
 	
 	// Use this for initialization
 	public virtual void Awake () {		
-		up = GameObject.Find("Up_Pressed") as GameObject;
-		down = GameObject.Find("Down_Pressed") as GameObject;
+		up = GameObject.Find("Up_Pressed");
+		down = GameObject.Find("Down_Pressed");
 		game = GameObject.Find("Main Camera").GetComponent("GameManager") as GameManager;
 		
 		// Create power up graphics.
-		magnet = new PowerUpGraphic("Magnet", (game.currentSystem == system.Touch ? true : false));
-		slow = new PowerUpGraphic("Slow Time", (game.currentSystem == system.Touch ? true : false));
-		shield = new PowerUpGraphic("Shield", (game.currentSystem == system.Touch ? true : false));
-		shockwave = new PowerUpGraphic("Shockwave", (game.currentSystem == system.Touch ? true : false));		
+		magnet = new PowerUpGraphic("Magnet", game.currentSystem == system.Touch);
+		slow = new PowerUpGraphic("Slow Time", game.currentSystem == system.Touch);
+		shield = new PowerUpGraphic("Shield", game.currentSystem == system.Touch);
+		shockwave = new PowerUpGraphic("Shockwave", game.currentSystem == system.Touch);		
 
 		// turn them off to begin with.
 		TogglePowerUps(new int[4]{0,0,0,0});
 									
-		upTouch = GameObject.Find("TouchUp") as GameObject;
-		downTouch = GameObject.Find("TouchDown") as GameObject;
+		upTouch = GameObject.Find("TouchUp");
+		downTouch = GameObject.Find("TouchDown");
 			
 		// show the correct buttons overlay.
 		if (game.currentSystem == system.Touch){

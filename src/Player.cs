@@ -212,9 +212,7 @@ public class Player : MonoBehaviour {
 					for (int i = 0; i < gos.Length; i++)
 						gos[i].SetActiveRecursively(true);
 
-					Electron e;
-					foreach (Electron item in electrons) {
-						e = item as Electron;
+					foreach (Electron e in electrons) {
 						e.SelfDestruct();
 					}
 
@@ -286,7 +284,7 @@ public class Player : MonoBehaviour {
 				GameObject[] gos;
 				gos = GameObject.FindGameObjectsWithTag("MenuText");
 				for (int i = 0; i < gos.Length; i++)
-					(gos[i] as GameObject).renderer.enabled = false;
+					gos[i].renderer.enabled = false;
 
 				break;
 				
@@ -563,7 +561,7 @@ public class Player : MonoBehaviour {
 				case "Yellow":
 					aud.yellowAudio.Play(); //Player collides with positive atom.
 					// The flag passed on is true when the shield or the bomb is active.
-					game.HandlePoints("Yellow", (!green ? 1 : 3), (yellow||red)?true:false, c.gameObject.transform.position);
+					game.HandlePoints("Yellow", (!green ? 1 : 3), yellow||red, c.gameObject.transform.position);
 					ShowImpact(new Color(0.961f, 0.929f, 0.027f, 1f));
 				break;
 
@@ -642,10 +640,8 @@ public class Player : MonoBehaviour {
 		if (electrons.Count == 0)
 			col = new Color(1,1,1,1);
 		else {
-			Electron e;
 			string electronstype;
-			foreach (Electron item in electrons) {
-				e = item as Electron;
+			foreach (Electron e in electrons) {
 				electronstype = e.type;
 				// Each electron adds 1/count to its colour channel, so the channels add up to at
 				// most 1. With 2 Red and 2 Blue the result is (0.5, 0, 0.5). Yellow splits its
@@ -692,9 +688,7 @@ public class Player : MonoBehaviour {
 
 	public virtual int GetElectronAmount(string t) { //Counts electrons of a certain type, then returns int.
 		int counter = 0;
-		Electron e;
-		foreach (Electron item in electrons) {
-			e = item as Electron;
+		foreach (Electron e in electrons) {
 			if (e.type == t)
 				counter += 1;
 		}
@@ -703,10 +697,8 @@ public class Player : MonoBehaviour {
 	
 	public virtual int[] CountElectrons() { //Counts electrons and returns an array of four with the amount of electrons all indexed by an int. Used for interface handling.
 		int[] q = new int[4];
-		Electron e;
 		string t;
-		foreach (Electron item in electrons) {
-			e = item as Electron;
+		foreach (Electron e in electrons) {
 			t = e.type;
 			if (t == "Blue")
 				q[0] += 1;

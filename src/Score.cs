@@ -47,7 +47,7 @@ public class Score : MonoBehaviour {
 					isred = true;
 					totalScore.renderer.material.color = Color.red;
 				}
-				totalScore.text = ((int.Parse(totalScore.text) + int.Parse(scorelist[i].amount.ToString())).ToString());
+				totalScore.text = ((int.Parse(totalScore.text) + scorelist[i].amount).ToString());
 				totalScore.gameObject.transform.localScale = new Vector3(0.35f,0.35f,0.35f);
 				scorelist[i].SelfDestruct();
 				scorelist.RemoveAt(i--);
@@ -82,8 +82,8 @@ public class Points {
 		startingpoint = start;
 		amount = a;
 		target = tar;
-		GameObject t1 = UnityEngine.Object.Instantiate(obj, new Vector3(start.x, start.y+1, start.z), Quaternion.identity) as GameObject;
-		tm = t1.GetComponent("TextMesh") as TextMesh;
+		GameObject mesh = UnityEngine.Object.Instantiate(obj, new Vector3(start.x, start.y+1, start.z), Quaternion.identity) as GameObject;
+		tm = mesh.GetComponent("TextMesh") as TextMesh;
 		tm.text = (amount <= 0 ? "" : "+")+amount.ToString();
 		if(amount < 0)
 			tm.renderer.material.color = Color.red;
@@ -91,8 +91,7 @@ public class Points {
 	
 	virtual public int Animate()
 	{
-		int s = animationstate;
-		if(s == 1)
+		if(animationstate == 1)
 		{
 			tm.gameObject.transform.position = Vector3.Lerp(tm.gameObject.transform.position,new Vector3(startingpoint.x -UnityEngine.Random.Range(2,20),startingpoint.y +UnityEngine.Random.Range(4,7), startingpoint.z), Time.deltaTime);
 			if(tm.gameObject.transform.position.y >= startingpoint.y+2.5f)
@@ -100,7 +99,7 @@ public class Points {
 				direction = tm.gameObject.transform.position-target;
 				animationstate = 2;
 			}
-		}else if(s == 2)
+		}else if(animationstate == 2)
 		{
 			tm.gameObject.transform.position = tm.gameObject.transform.position - direction * Time.deltaTime * 5;
 			if(tm.gameObject.transform.position.y >= 7.5f)
