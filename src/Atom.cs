@@ -62,7 +62,7 @@ public class Atom : MonoBehaviour {
 			game.electronamount = (game.electronamount + 1);
 			// The pool index wraps at 100, so pool entries are reused in turn: the 101st electron
 			// taken is entry 0 again.
-			if(game.electronamount == 100) game.electronamount = 0;
+			if(game.electronamount == game.electronlist.Length) game.electronamount = 0;
 		}
 		// A further 5% chance to recurse, so one call can add several electrons.
 		if(Random.Range(0,100) < 5) AddElectron();
